@@ -61,8 +61,8 @@ namespace CustomMelmeTixAction
             strDriver = "";
 
             // Checked before the version tests, so an Itanium machine is refused whatever its
-            // Windows version. The match is ordinal and case-sensitive.
-            if( OSArchitecture.Contains("ia64") )
+            // Windows version. The match ignores case, as Windows writes it "IA64".
+            if( OSArchitecture.ToLowerInvariant().Contains("ia64") )
             {
                 myOsType = MYOSTYPE.OS_NOTSUPPORT;
                 strDriver = "";
@@ -208,10 +208,11 @@ namespace CustomMelmeTixAction
             processRegister.FileName = strSourceDir + "\\Driver\\" + strDriver + "\\MxKsPumper.exe";
             // The profile target lives under the common application data folder, not the install
             // folder.
-            processRegister.Arguments = "-Profile " + strSourceDir + "\\Driver\\" + strDriver + "\\MxKsProxy.dll " + Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\GarsaNo\\Webcam\\MxWebCam_.bin";
+            processRegister.Arguments = "-Profile \"" + strSourceDir + "\\Driver\\" + strDriver + "\\MxKsProxy.dll\" \"" + Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\GarsaNo\\Webcam\\MxWebCam_.bin\"";
                                         
             processRegister.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;//设置不显示
             processRegister.UseShellExecute = false;
+            processRegister.CreateNoWindow = true;
             System.Diagnostics.Process Register = System.Diagnostics.Process.Start(processRegister);
             Register.WaitForExit();
 
@@ -231,6 +232,7 @@ namespace CustomMelmeTixAction
 
             processInstall.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;//设置不显示
             processInstall.UseShellExecute = false;
+            processInstall.CreateNoWindow = true;
             System.Diagnostics.Process install = System.Diagnostics.Process.Start(processInstall);
             install.WaitForExit();
             // Exit code 4 is taken to mean a reboot is pending after an earlier uninstall. The
@@ -248,6 +250,7 @@ namespace CustomMelmeTixAction
 
             processInstallHelper.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;//设置不显示
             processInstallHelper.UseShellExecute = false;
+            processInstallHelper.CreateNoWindow = true;
 
             System.Diagnostics.Process installHelper = System.Diagnostics.Process.Start(processInstallHelper);
             installHelper.WaitForExit();
@@ -258,6 +261,7 @@ namespace CustomMelmeTixAction
             processADDVCam.Arguments = "-A";
             processADDVCam.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;//设置不显示
             processADDVCam.UseShellExecute = false;
+            processADDVCam.CreateNoWindow = true;
             System.Diagnostics.Process AddVCam = System.Diagnostics.Process.Start(processADDVCam);
             AddVCam.WaitForExit();
         }
@@ -315,6 +319,7 @@ namespace CustomMelmeTixAction
 
             processInstall.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;//设置不显示
             processInstall.UseShellExecute = false;
+            processInstall.CreateNoWindow = true;
             System.Diagnostics.Process install = System.Diagnostics.Process.Start(processInstall);
             install.WaitForExit();
 
