@@ -28,7 +28,7 @@ namespace CustomMelmeTixAction
         public Delegate Invoke(String funName, Type type)
         {
             IntPtr p_use = GetProcAddress(libr, funName);
-            return (Delegate)Marshal.GetDelegateForFunctionPointer(p_use, type);
+            return Marshal.GetDelegateForFunctionPointer(p_use, type);
         }
 
 
