@@ -29,7 +29,7 @@ namespace CustomMelmeTixAction
         };
 
         public delegate int IntallMxDriver(IntPtr InfPath, IntPtr InstSection, int bService);
-        public delegate int UnIntallMxDriver(IntPtr infin_, IntPtr InstSection);
+        public delegate int UnIntallMxDriver(IntPtr InfPath, IntPtr InstSection);
         public delegate void InstallProfile(IntPtr srcProfile);
         public delegate int DllRegisterServer();
 
